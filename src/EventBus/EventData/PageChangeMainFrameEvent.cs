@@ -1,0 +1,18 @@
+namespace VelsaRo.GuiPart.EventBus.EventData
+{
+  internal class PageChangeMainFrameEvent : BaseEventData
+  {
+    private readonly EnumMainPages _page;
+
+    /// <summary>
+    /// The target page is fixed at construction so every subscriber sees the same value.
+    /// </summary>
+    public PageChangeMainFrameEvent(EnumMainPages dp)
+    {
+
+      _page = dp;
+    }
+    
+    public EnumMainPages Page => _page;
+  }
+}
