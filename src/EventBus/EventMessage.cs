@@ -21,6 +21,10 @@ namespace VelsaRo.GuiPart.EventBus
       this._data = d.Data;
     }
 
+    public EventMessage(EventType eventType) : this(eventType, null)
+    {
+    }
+
     public EventMessage(EventType eventType, BaseEventData data)
     {
       this._eventType = eventType;

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using VelsaRo.Core;
 using VelsaRo.Core.Common.Configuration;
-using VelsaRo.Core.Errors;
 using VelsaRo.Core.ServicePart.Utils;
 using VelsaRo.GuiPart.Keyboard;
 using VelsaRo.GuiPart.Utils.ScreenUtils;

@@ -133,7 +133,7 @@ namespace VelsaRo.GuiPart.ViewModels
             {
                 return _reloadCommand
                            ?? (_reloadCommand =
-                               new RelayCommand(s => { }));
+                               new RelayCommand(s => RequestBonuses()));
             }
         }
 

@@ -247,12 +247,12 @@ namespace VelsaRo.GuiPart.Views
             else if (nextItem == GuiDataModel.AutomateScreensEnum.RatingTrade)
             {
                 GmGuiEventManager.Publisher.PublishData(new EventMessage(EventType.PageChangeMainFrame,
-                                                                       new PageChangeMainFrameEvent(EnumMainPages.Plans)));
+                                                                       new PageChangeMainFrameEvent(EnumMainPages.RatingTrade)));
             }
             else if (nextItem == GuiDataModel.AutomateScreensEnum.Plans)
             {
                 GmGuiEventManager.Publisher.PublishData(new EventMessage(EventType.PageChangeMainFrame,
-                                                                         new PageChangeMainFrameEvent(EnumMainPages.RatingTrade)));
+                                                                         new PageChangeMainFrameEvent(EnumMainPages.Plans)));
             }
 
             // Add current to the back of queue

@@ -27,6 +27,10 @@ namespace VelsaRo.GuiPart.EventBus.EventData
 			_clickDelegate = DefaultClick;
 		}
 
+		public MessageEvent(MessageEventType type, MessageEventStatus status) : this(type, status, null)
+		{
+		}
+
 		/// <summary>
 		/// Ignores the clicked button; used when the message needs no response.
 		/// </summary>

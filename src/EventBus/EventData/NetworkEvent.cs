@@ -17,6 +17,10 @@ namespace VelsaRo.GuiPart.EventBus.EventData
 			_model = model;
 		}
 
+		public NetworkEvent(NetworkActionType action) : this(action, null)
+		{
+		}
+
 		public NetworkActionType Action
 		{
 			get { return _action; }

@@ -1,0 +1,9 @@
+namespace VelsaRo.Core
+{
+    /// <summary>
+    /// The platform the core runs on.
+    /// </summary>
+    public interface IPlatformCore
+    {
+    }
+}

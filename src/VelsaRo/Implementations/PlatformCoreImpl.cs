@@ -1,0 +1,8 @@
+using VelsaRo.Core;
+
+namespace VelsaRo.Implementations
+{
+    public class PlatformCoreImpl : IPlatformCore
+    {
+    }
+}
