@@ -8,6 +8,7 @@ using VelsaRo.GuiPart.EventBus;
 using VelsaRo.GuiPart.EventBus.EventData;
 using VelsaRo.GuiPart.GmApi;
 using VelsaRo.GuiPart.Keyboard;
+using VelsaRo.GuiPart.Utils;
 using VelsaRo.GuiPart.Utils.ScreenUtils;
 
 namespace VelsaRo.GuiPart.Views
@@ -32,6 +33,10 @@ namespace VelsaRo.GuiPart.Views
         public MainWindow()
         {
             InitializeComponent();
+
+            // A configured language wins; the backend's applies only when none is configured.
+            if (!string.IsNullOrEmpty(Config.Gui.Lang))
+                Formatters.SwitchCulture(Config.Gui.Lang);
 
             if (Config.Gui.FullScreen)
             {

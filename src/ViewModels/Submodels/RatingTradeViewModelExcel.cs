@@ -7,7 +7,7 @@ namespace VelsaRo.GuiPart.ViewModels.Submodels
 {
     /// <summary>
     /// Trade-point rating as rows of ExcellentModel cells under the columns "Place", "Name" and
-    /// "Sum"; the leader's row is bold.
+    /// "Sum".
     /// </summary>
     public class RatingTradeViewModelExcel : BaseViewModel, IRatingTradeViewModel
     {
@@ -33,11 +33,10 @@ namespace VelsaRo.GuiPart.ViewModels.Submodels
             {
                 foreach (var point in tradePoints.TradePoints)
                 {
-                    var bold = point.Place == 1;
                     var row = new ExcellentRowModel();
-                    row[ColumnPlace] = new ExcellentModel(point.Place.ToString(), bold, false);
-                    row[ColumnName] = new ExcellentModel(point.Name, bold, false);
-                    row[ColumnSum] = new ExcellentModel(Formatters.FormatMoney(point.Sum, GmDataType.Print), bold, false);
+                    row[ColumnPlace] = new ExcellentModel(point.Place.ToString());
+                    row[ColumnName] = new ExcellentModel(point.Name);
+                    row[ColumnSum] = new ExcellentModel(Formatters.FormatMoney(point.Sum, GmDataType.Print));
                     rows.Add(row);
                 }
             }
