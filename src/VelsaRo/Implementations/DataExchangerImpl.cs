@@ -20,7 +20,7 @@ namespace VelsaRo.Implementations
 
         public void MonitoringCommand()
         {
-            _dispatcher.BeginInvoke(new Action(() =>
+            _dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
                 GmGuiEventManager.Publisher.PublishData(new EventMessage(EventType.MonitoringCommand,
                     new MonitoringCommandEvent()))));
         }
