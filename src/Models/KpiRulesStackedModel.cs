@@ -19,8 +19,7 @@ namespace VelsaRo.GuiPart.Models
             _name = rule.Name;
             _plan = Formatters.FormatMoney(rule.Plan, rule.DataType);
             _fact = Formatters.FormatMoney(rule.Fact, rule.DataType);
-            // The backend sends NaN when it could not count the bonus; a dash is shown instead.
-            _bonus = double.IsNaN(rule.CpaFact) ? "-" : Formatters.FormatMoney(rule.CpaFact, GmDataType.Print);
+            _bonus = Formatters.FormatMoney(rule.CpaFact, GmDataType.Print);
         }
 
         public string Name
