@@ -136,18 +136,18 @@ namespace VelsaRo.GuiPart.Utils
         }
 
         /// <summary>
-        /// Only the hour and minute components are used, so whole days never appear. Under one hour
-        /// only minutes are shown.
+        /// Hours are the whole hours of the span, days included. Under one hour in total only
+        /// minutes are shown.
         /// </summary>
         public static string GetReadableTimespanForShift(TimeSpan ts)
         {
-            if (ts.Hours <= 0)
+            if (ts.TotalHours < 1)
             {
                 return String.Format(_appCulture, Strings.Format_TimespanMinutes, ts.Minutes);
             }
             else
             {
-                return String.Format(_appCulture, Strings.Format_TimespanHours, ts.Hours, ts.Minutes);
+                return String.Format(_appCulture, Strings.Format_TimespanHours, (int)ts.TotalHours, ts.Minutes);
             }
         }
     }

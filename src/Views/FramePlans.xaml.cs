@@ -43,8 +43,9 @@ namespace VelsaRo.GuiPart.Views
 
         void Publisher_DataPublisher(object sender, EventMessage e)
         {
-            // Only the frame on screen reacts, so scroll signals reach just the visible page.
-            if (Visibility != System.Windows.Visibility.Visible)
+            // Only key presses on the page's own thread are handled, and only by the frame on
+            // screen, so scroll signals reach just the visible page.
+            if (e.Type != EventType.KeyPress || !CheckAccess() || Visibility != System.Windows.Visibility.Visible)
                 return;
 
             UiTools.HandleSignalScrollviewer(e, ScrollViewer);

@@ -164,7 +164,7 @@ namespace VelsaRo.Tests
             Assert.StartsWith("Иванова Анна: " + Strings.Shift_StateActive + " 3 ч ", rows[0]);
             Assert.Equal("Петров Сергей: " + Strings.Shift_StateOff + " ", rows[1]);
             Assert.Equal("Сидорова Мария: " + Strings.Shift_StateNoPhone + " ", rows[2]);
-            Assert.StartsWith("Кузнецов Олег: " + Strings.Shift_StateExpired + " 6 ч ", rows[3]);
+            Assert.StartsWith("Кузнецов Олег: " + Strings.Shift_StateExpired + " 30 ч ", rows[3]);
         }
 
         [Fact]
