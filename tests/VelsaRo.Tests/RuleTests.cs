@@ -35,11 +35,12 @@ namespace VelsaRo.Tests
         }
 
         [Fact]
-        public void ShiftTimespanShowsMinutesUnderAnHourElseHoursAndDropsDays()
+        public void ShiftTimespanShowsMinutesUnderAnHourElseWholeHours()
         {
             Assert.Equal("45 мин", Formatters.GetReadableTimespanForShift(new TimeSpan(0, 45, 30)));
             Assert.Equal("3 ч 5 мин", Formatters.GetReadableTimespanForShift(new TimeSpan(3, 5, 0)));
-            Assert.Equal("2 ч 10 мин", Formatters.GetReadableTimespanForShift(new TimeSpan(1, 2, 10, 0)));
+            Assert.Equal("26 ч 10 мин", Formatters.GetReadableTimespanForShift(new TimeSpan(1, 2, 10, 0)));
+            Assert.Equal("24 ч 5 мин", Formatters.GetReadableTimespanForShift(new TimeSpan(1, 0, 5, 0)));
         }
 
         [Fact]
