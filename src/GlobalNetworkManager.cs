@@ -29,8 +29,8 @@ namespace VelsaRo.GuiPart
     public static GmSalesReportsRequest ReportRequest; // Активный отчетный запрос
 
     /// <summary>
-    /// These flags are cleared by every report callback and the shifts callback, whichever
-    /// finishes, so a finished request also clears a flag set by another kind.
+    /// These flags are cleared by every report callback, whichever finishes, so a finished report
+    /// also clears a flag set by another kind; the shifts callback leaves them.
     /// </summary>
     public static bool KpiRequested { get; set; } // Запрашиваются данные на КПИ
     public static bool SellersRequested { get; set; } // Запрашиваются данные по продавцам
@@ -96,9 +96,9 @@ namespace VelsaRo.GuiPart
         Formatters.SwitchCulture(DataStore.PosProfile.Lang);
       }
 
-      // This runs on every profile success, and needs GuiMode set by this or an earlier profile,
-      // or it throws.
-      DataStore.GuiMode.CheckOverridesFromConfig();
+      // This runs on every profile success; with no mode set by this or an earlier profile no
+      // overrides apply.
+      DataStore.GuiMode?.CheckOverridesFromConfig();
       GmGuiEventManager.Publisher.PublishData(new EventMessage(EventType.NetworkChangePosProfile,
         new NetworkEvent(NetworkActionType.FinishSuccess, model)));
     }
@@ -335,11 +335,6 @@ namespace VelsaRo.GuiPart
     
     private static void OnShiftsResult(GmError error, GmBaseModel model, double requestTime)
     {
-      // The shifts callback also clears all report flags, even though it never set them.
-      RatingsRequested = false;
-      SellersRequested = false;
-      KpiRequested = false;
-
       if (error != null)
       {
         GmGuiEventManager.Publisher.PublishData(new EventMessage(EventType.NetworkChangeShifts,

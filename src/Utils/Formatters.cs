@@ -23,8 +23,9 @@ namespace VelsaRo.GuiPart.Utils
 
         /// <summary>
         /// Accepts underscore names, so "ru_ru" becomes "ru-ru". An unknown name falls back to the
-        /// current thread culture instead of throwing. The region always follows the resulting
-        /// culture name.
+        /// current thread culture instead of throwing. The region follows the resulting culture: a
+        /// neutral one such as "en" takes the region of its specific culture, and the invariant one
+        /// takes the current region.
         /// </summary>
         public static void SwitchCulture(string appCulture)
         {
@@ -39,7 +40,8 @@ namespace VelsaRo.GuiPart.Utils
                 _appCulture = CultureInfo.CurrentCulture;
                 Log.Error("Formatters", "SwitchCulture failed: " + e);
             }
-            _appRegion = new RegionInfo(_appCulture.Name);
+            string regionName = CultureInfo.CreateSpecificCulture(_appCulture.Name).Name;
+            _appRegion = regionName.Length > 0 ? new RegionInfo(regionName) : RegionInfo.CurrentRegion;
         }
 
         private static string Reverse(string s)
@@ -66,11 +68,11 @@ namespace VelsaRo.GuiPart.Utils
             string fractness = numbers[numbers.Length - 1];
 
             var sb = new StringBuilder();
-            // Puts a space before every third reversed digit. The leading space is trimmed and the
-            // text reversed back, so "1234567" becomes "1 234 567".
+            // Puts a space before every third reversed digit, never before the minus sign. The leading
+            // space is trimmed and the text reversed back, so "1234567" becomes "1 234 567".
             for (int i = 0; i < figures.Length; i++)
             {
-                if (i % 3 == 0)
+                if (i % 3 == 0 && figures[i] != '-')
                     sb.Append(' ');
                 sb.Append(figures[i]);
             }

@@ -76,9 +76,9 @@ namespace VelsaRo.GuiPart.ViewModels
                                     // A background thread does not keep the process alive if the
                                     // application exits mid-request.
                                     Thread.CurrentThread.IsBackground = true;
+                                    var response = MonitorWwwRequestHelper.RequestForHelp();
                                     GmGuiEventManager.Publisher.PublishData(new EventMessage(EventType.ProgressChangeBig,
                                                                                              new ProgressEvent(ProgressEventType.Hide)));
-                                    var response = MonitorWwwRequestHelper.RequestForHelp();
                                     // Comparing from the literal side keeps a null response safe;
                                     // null then falls through to the common error text.
                                     if ("OK".Equals(response))
@@ -102,6 +102,8 @@ namespace VelsaRo.GuiPart.ViewModels
                                 {
                                     // Catching here keeps any exception from escaping the thread,
                                     // where it would end the process.
+                                    GmGuiEventManager.Publisher.PublishData(new EventMessage(EventType.ProgressChangeBig,
+                                                                                             new ProgressEvent(ProgressEventType.Hide)));
                                     GmGuiEventManager.Publisher.PublishData(new EventMessage(EventType.MessageChangeDown, new MessageEvent(MessageEventType.Show, MessageEventStatus.Error, Strings.Gui_CommonRequestException)));
                                 }
                             }).Start();

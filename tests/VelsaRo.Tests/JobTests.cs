@@ -57,12 +57,25 @@ namespace VelsaRo.Tests
             Assert.True(named.Wait(5000));
             Assert.Equal("Касса №17 | г. Москва, ул. Тверская, д. 12", header.Name + " | " + header.Address);
 
+            var data = JObject.Parse(File.ReadAllText(Stand.DataPath));
+            data["posProfile"]["generalMode"] = "";
+            var noModePath = Path.GetTempFileName();
+            File.WriteAllText(noModePath, data.ToString());
+            _s.Server.Stop();
+            var noModeServer = new GmBackend.BackendServer(_s.Prefix, noModePath);
+            noModeServer.Start();
+            DataStore.GuiMode = null;
+            GlobalNetworkManager.RequestPosProfile();
+            _s.Wait(EventType.NetworkChangePosProfile, NetworkActionType.FinishSuccess);
+            Assert.Null(DataStore.GuiMode);
+
             Config.PosKey = "wrong";
             GmApiSetup.Apply();
             GlobalNetworkManager.RequestPosProfile();
             var message = _s.Wait<MessageEvent>(EventType.MessageChangeDown);
             Assert.Equal(MessageEventStatus.Error, message.Status);
             Assert.Equal("Неверный ключ POS-терминала", message.Message);
+            noModeServer.Stop();
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using GiftomanApi;
@@ -32,6 +33,22 @@ namespace VelsaRo.Tests
         public void FormatMoneyGroupsRoundsOverTenThousandAndAddsSuffixByType(double number, GmDataType type, string text)
         {
             Assert.Equal(text, Formatters.FormatMoney(number, type));
+        }
+
+        [Fact]
+        public void SwitchCultureTakesNeutralAndUnknownNames()
+        {
+            try
+            {
+                Formatters.SwitchCulture("en");
+                Assert.Equal("5$", Formatters.FormatMoney(5, GmDataType.Print));
+                Formatters.SwitchCulture("xx_unknown");
+                Assert.Equal("5" + RegionInfo.CurrentRegion.CurrencySymbol, Formatters.FormatMoney(5, GmDataType.Print));
+            }
+            finally
+            {
+                Formatters.SwitchCulture("ru_ru");
+            }
         }
 
         [Fact]

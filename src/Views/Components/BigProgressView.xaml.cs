@@ -45,8 +45,9 @@ namespace VelsaRo.GuiPart.Views.Components
         {
             Visibility = Visibility.Collapsed;
             if (_animatingNow == false) return;
-            // Dropping the transform stops the visible spin. The next ShowProgress then builds a
-            // fresh transform.
+            // Stopping the animation and dropping the transform stops the spin. The next ShowProgress
+            // then builds a fresh transform.
+            ImageSpinner.RenderTransform.BeginAnimation(RotateTransform.AngleProperty, null);
             ImageSpinner.RenderTransform = null;
             _animatingNow = false;
         }

@@ -119,7 +119,7 @@ namespace VelsaRo.GuiPart.Views.Components {
 
 		/// <summary>
 		/// Ok is offered only when the length is in range for the current state; otherwise the
-		/// PIN-request button is shown in its place.
+		/// PIN-request button is shown in its place, except during activation.
 		/// </summary>
 		private void CheckVisual() {
 			string text = TextBoxInput.Text;
@@ -140,7 +140,7 @@ namespace VelsaRo.GuiPart.Views.Components {
 				ButtonOk.Visibility = Visibility.Visible;
 			}
 			else {
-				ButtonForget.Visibility = Visibility.Visible;
+				ButtonForget.Visibility = _state == PinpadState.Activate ? Visibility.Collapsed : Visibility.Visible;
 				ButtonOk.Visibility = Visibility.Collapsed;
 			}
 		}
@@ -163,10 +163,12 @@ namespace VelsaRo.GuiPart.Views.Components {
 		}
 
 		/// <summary>
-		/// The input is disabled until the matching result callback re-enables it, so a second tap
-		/// cannot send a duplicate request.
+		/// The input is disabled until the matching result callback re-enables it, and Ok does
+		/// nothing meanwhile, so a second tap cannot send a duplicate request.
 		/// </summary>
 		private void OnClickOk() {
+			if (!TextBoxInput.IsEnabled) return;
+
 			GmGuiEventManager.Publisher.PublishData(new EventMessage(EventType.ProgressChangeBig,
 					new ProgressEvent(ProgressEventType.Show)));
 

@@ -48,7 +48,8 @@ namespace VelsaRo.GuiPart.Views.Components
                 if (!_animatingNow)
                     return;
 
-                // Detaches the animated transform; a fresh one is built on the next show.
+                // Stops the animation and detaches its transform; a fresh one is built on the next show.
+                this.RenderTransform.BeginAnimation(TranslateTransform.XProperty, null);
                 this.RenderTransform = null;
                 _animatingNow = false;
             }
