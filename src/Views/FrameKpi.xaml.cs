@@ -25,13 +25,13 @@ namespace VelsaRo.GuiPart.Views
             // another type.
             FrameKpiViewModel vm = (FrameKpiViewModel) ContextGrid.DataContext;
 
-            UserControl wnd;
+            UserControl kpiView;
             // Sized from the initial window width. Its DataContext must implement IKpiViewModel
             // for the cast below.
-            wnd = new KpiNormal(ScreenUtils.InitialWindowWidth);
+            kpiView = new KpiNormal(ScreenUtils.InitialWindowWidth);
 
-            uc.Content = wnd;
-            vm.SetInnerVm((ViewModels.DiffViews.IKpiViewModel) wnd.DataContext);
+            uc.Content = kpiView;
+            vm.SetInnerVm((ViewModels.DiffViews.IKpiViewModel) kpiView.DataContext);
 
             GmGuiEventManager.Publisher.DataPublisher += Publisher_DataPublisher;
         }

@@ -159,12 +159,12 @@ namespace VelsaRo.GuiPart.Views
             // rotate.
             if (!Config.Gui.Tradepoints && !Config.Gui.Sellers) return;
 
-            var time = new DispatcherTimer { Interval = new TimeSpan(0, 0, 0, seconds, 0), IsEnabled = true };
-            time.Tick += delegate
+            var timer = new DispatcherTimer { Interval = new TimeSpan(0, 0, 0, seconds, 0), IsEnabled = true };
+            timer.Tick += delegate
                 {
                     NextPage();
                 };
-            time.Start();
+            timer.Start();
         }
 
         /// <summary>

@@ -7,10 +7,10 @@ namespace VelsaRo.GuiPart.EventBus.EventData
     /// <summary>
     /// The target page is fixed at construction so every subscriber sees the same value.
     /// </summary>
-    public PageChangeMainFrameEvent(EnumMainPages dp)
+    public PageChangeMainFrameEvent(EnumMainPages page)
     {
 
-      _page = dp;
+      _page = page;
     }
     
     public EnumMainPages Page => _page;
