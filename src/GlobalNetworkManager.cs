@@ -8,7 +8,6 @@ using VelsaRo.GuiPart.EventBus;
 using VelsaRo.GuiPart.EventBus.EventData;
 using VelsaRo.GuiPart.Utils;
 using System;
-using System.Collections.Generic;
 
 namespace VelsaRo.GuiPart
 {
@@ -213,8 +212,7 @@ namespace VelsaRo.GuiPart
     /// </summary>
     private static void FixNans(GiftomanApi.Models.Responses.SalesReport.SalesReportsKpiData data)
     {
-      List<GiftomanApi.Models.Responses.SalesReport.SalesReportsKpiDataRule> rules = data.Rules;
-      foreach (var rule in rules)
+      foreach (var rule in data.Rules)
       {
         if (double.IsNaN(rule.CpaFact))
           rule.CpaFact = 0;

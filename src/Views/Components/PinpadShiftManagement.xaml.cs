@@ -122,8 +122,7 @@ namespace VelsaRo.GuiPart.Views.Components {
 		/// PIN-request button is shown in its place, except during activation.
 		/// </summary>
 		private void CheckVisual() {
-			string text = TextBoxInput.Text;
-			int textLength = text.Length;
+			int textLength = TextBoxInput.Text.Length;
 
 			bool state;
 			if (_state == PinpadState.Activate) {
