@@ -28,7 +28,7 @@ using Xunit;
 namespace VelsaRo.Tests
 {
     /// <summary>
-    /// One test a job of the program, against the stand-in backend. Page view models refresh
+    /// Tests of what the program does, against the stand-in backend. Page view models refresh
     /// through their dispatcher, which nothing runs here: the tests wait for the network result
     /// and build the inner view models themselves, as the page would.
     /// </summary>

@@ -20,7 +20,7 @@ using static VelsaRo.Core.Common.Configuration.GuiDataModel;
 namespace VelsaRo.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on.
+    /// The formatting, configuration and request rules behind the screens.
     /// </summary>
     public class RuleTests
     {
