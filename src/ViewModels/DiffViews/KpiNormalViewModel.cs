@@ -28,11 +28,11 @@ namespace VelsaRo.GuiPart.ViewModels.DiffViews
         {
             var kpi = DataStore.Kpi;
             _isVisible = kpi != null;
-            _hourRules = BuildRules(kpi == null ? null : kpi.Hour);
-            _dayRules = BuildRules(kpi == null ? null : kpi.Day);
-            _weekRules = BuildRules(kpi == null ? null : kpi.Week);
-            _monthRules = BuildRules(kpi == null ? null : kpi.Month);
-            _yearRules = BuildRules(kpi == null ? null : kpi.Year);
+            _hourRules = BuildRules(kpi?.Hour);
+            _dayRules = BuildRules(kpi?.Day);
+            _weekRules = BuildRules(kpi?.Week);
+            _monthRules = BuildRules(kpi?.Month);
+            _yearRules = BuildRules(kpi?.Year);
 
             NotifyPropertyChanged("HourRules");
             NotifyPropertyChanged("DayRules");
