@@ -205,7 +205,7 @@ namespace GmBackend
             var sums = _tradePoints.Select(t => new
             {
                 Name = (string)t["name"],
-                Sum = Math.Round(t["sales"].Where(s => SaleDate(s, today) >= from && SaleDate(s, today) <= to)
+                Sum = Math.Round(t["sales"].Where(s => { var date = SaleDate(s, today); return date >= from && date <= to; })
                     .Sum(s => (double)s["sum"]), 2)
             }).OrderByDescending(t => t.Sum).ThenBy(t => t.Name, StringComparer.Ordinal);
             return new JArray(sums.Select((t, i) => new JObject { ["place"] = i + 1, ["name"] = t.Name, ["sum"] = t.Sum }));
