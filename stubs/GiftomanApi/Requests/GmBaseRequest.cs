@@ -109,7 +109,6 @@ namespace GiftomanApi.Requests
                 _active = false;
                 _web = null;
             }
-            if (error != null) model = null;
             if (callback != null) callback(error, model, watch.Elapsed.TotalSeconds);
         }
 
